@@ -11,6 +11,8 @@ public class MapGenerator : MonoBehaviour
     {
         // The template cube stays in the scene at the origin, in addition to its copies.
         cube = GameObject.CreatePrimitive(PrimitiveType.Cube);
+        // Tagged so that its copies take debris from shots.
+        cube.tag = "Wall";
         cube.transform.position = Vector3.zero;
 
         for (int x = 0; x < mapImage.width; x++) {
