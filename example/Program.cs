@@ -3,8 +3,7 @@ using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
-// Builds the level, then plays the player's input from standard input, one line per step:
-// frames horizontal vertical mouseX click, run at 60 frames a second, with a status line after each.
+// Builds the level, then plays input lines (frames horizontal vertical mouseX click) with a status line after each.
 PlayerManager player = Level.Build();
 string line;
 while ((line = Console.ReadLine()) != null)

@@ -27,7 +27,7 @@ public class EnemyScript : MonoBehaviour
     float enemySpeed = 24;
     float distanceFromPlayerToAttack = 10;
 
-    float attackCooldown = 200f;
+    float attackCooldown = 3.2f; // seconds
     int enemyDamage = 5;
 
 
@@ -139,11 +139,10 @@ public class EnemyScript : MonoBehaviour
 
     public IEnumerator DamageCooldown()
     {
-        // The wait scales with the current frame time: 200 × 0.016 ≈ 3.2 s at 60 fps.
-        yield return new WaitForSeconds(attackCooldown * Time.deltaTime);
+        yield return new WaitForSeconds(attackCooldown);
         canAttack = true;
-        // The shoot sprite stays for another 200/1.5 × deltaTime after attacks re-enable.
-        yield return new WaitForSeconds((attackCooldown / 1.5f) * Time.deltaTime);
+        // The shoot sprite stays for another 3.2/1.5 s after attacks re-enable.
+        yield return new WaitForSeconds(attackCooldown / 1.5f);
         enemyTexture.sprite = enemyIdleTex;
     }
     

@@ -9,7 +9,7 @@ public class MapGenerator : MonoBehaviour
 
     private void Start()
     {
-        // The template cube stays in the scene at the origin, in addition to its copies.
+        // A template for the walls, removed once they are copied.
         cube = GameObject.CreatePrimitive(PrimitiveType.Cube);
         // Tagged so that its copies take debris from shots.
         cube.tag = "Wall";
@@ -23,6 +23,7 @@ public class MapGenerator : MonoBehaviour
                     DrawFromPixel(x, y);
             }
         }
+        Destroy(cube);
     }
 
     void DrawFromPixel(int x, int y)

@@ -35,15 +35,17 @@ public class PlayerHealth : MonoBehaviour
     public void TakeDamage(int dmg)
     {
         Debug.Log("Damage Taken: " + dmg.ToString() + " HP: " + playerHealth.ToString() );
-        // Damage equal to or above current health goes to Death, and the stored health is left
-        // unchanged.
+        // Damage equal to or above current health empties it and goes to Death, once.
         if (playerHealth > dmg)
         {
             playerHealth = playerHealth - dmg;
             UpdateHealthUI();
         }
-        else
+        else if (playerHealth > 0)
+        {
+            playerHealth = 0;
             Death();
+        }
     }
 
     public void Death()

@@ -48,8 +48,8 @@ public class AudioManager : MonoBehaviour
 
     public void PlayAudioClip(string clipName, float volume, bool randomPitch)
     {
-        // Adds a new AudioSource on every call so sounds can overlap; the components are never
-        // removed.
+        // Adds a new AudioSource on every call so sounds can overlap; each is removed when its
+        // clip ends.
         audioSource = (AudioSource) gameObject.AddComponent(typeof(AudioSource));
         // Find returns null for an unknown name, and the next line then throws.
         AudioClipObject clipObject = audioClipObjects.Find(AudioClipObject => AudioClipObject.name == clipName);
@@ -59,6 +59,7 @@ public class AudioManager : MonoBehaviour
         if (randomPitch == true)
             audioSource.pitch = UnityEngine.Random.Range(0f, 2f);
         audioSource.Play();
+        Destroy(audioSource, clipObject.clip.length / audioSource.pitch);
     }
 
 }

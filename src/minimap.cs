@@ -16,4 +16,9 @@ public class Minimap : MonoBehaviour
 
         minimapRenderer.texture = renderTexture;
     }
+
+    void OnDestroy()
+    {
+        renderTexture.Release();
+    }
 }

@@ -8,11 +8,11 @@ namespace UnityEngine
     {
         public static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> waking = new List<MonoBehaviour>();
-        internal static readonly List<GameObject> destroying = new List<GameObject>();
+        internal static readonly List<(Object obj, double at)> destroying = new();
         static readonly List<MonoBehaviour> scripts = new List<MonoBehaviour>();
         static readonly List<(IEnumerator routine, MonoBehaviour owner, double at)> coroutines = new();
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
-        static double time;
+        internal static double time;
 
         // Runs frames: Awake then Start for new scripts, Update, due coroutines, trigger messages, destruction.
         public static void Step(int frames = 1)
@@ -32,8 +32,14 @@ namespace UnityEngine
                         Resume(coroutine.routine, coroutine.owner);
                 SendTriggers();
                 Input.mouseDown = false;
-                destroying.ForEach(Remove);
-                destroying.Clear();
+                foreach (var item in destroying.Where(item => item.at <= time).ToList())
+                {
+                    destroying.Remove(item);
+                    if (item.obj is GameObject obj)
+                        Remove(obj);
+                    else if (item.obj is Component component)
+                        component.gameObject.components.Remove(component);
+                }
                 scripts.RemoveAll(script => script.gameObject.destroyed);
                 coroutines.RemoveAll(coroutine => coroutine.owner.gameObject.destroyed);
             }
@@ -91,6 +97,7 @@ namespace UnityEngine
 
         static void Remove(GameObject obj)
         {
+            obj.components.OfType<MonoBehaviour>().ToList().ForEach(script => Call(script, "OnDestroy"));
             obj.destroyed = true;
             objects.Remove(obj);
             obj.transform.children.ToList().ForEach(child => Remove(child.gameObject));

@@ -28,7 +28,7 @@ namespace UnityEngine
             return distance <= maxDistanceDelta ? target : current + (target - current) / distance * maxDistanceDelta;
         }
 
-        // Turns current towards target by at most maxRadiansDelta; its length moves by at most maxMagnitudeDelta.
+        // Turns by at most maxRadiansDelta; the length changes by at most maxMagnitudeDelta.
         public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
         {
             N.Vector3 from = current.normalized.n, to = target.normalized.n;

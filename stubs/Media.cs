@@ -19,6 +19,9 @@ namespace UnityEngine
     public class RenderTexture : Texture
     {
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+
+        // Nothing is held.
+        public void Release() { }
     }
 
     public class Texture2D : Texture
@@ -64,7 +67,11 @@ namespace UnityEngine
         public bool GetBool(string name) => bools.GetValueOrDefault(name);
     }
 
-    public class AudioClip : Object { }
+    public class AudioClip : Object
+    {
+        // A plain WAV's data bytes over its bytes a second.
+        public float length => (new FileInfo(file).Length - 44f) / BitConverter.ToInt32(File.ReadAllBytes(file), 28);
+    }
 
     public class AudioSource : Component
     {
@@ -79,7 +86,7 @@ namespace UnityEngine
         // One asset per file under Resources/path beside the program, named by the file's name.
         public static T[] LoadAll<T>(string path) where T : Object, new() =>
             Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", path)).Order()
-                .Select(file => new T { name = Path.GetFileNameWithoutExtension(file) }).ToArray();
+                .Select(file => new T { name = Path.GetFileNameWithoutExtension(file), file = file }).ToArray();
     }
 }
 

@@ -6,6 +6,7 @@ namespace UnityEngine
     public class Object
     {
         public virtual string name { get; set; }
+        internal string file;
 
         public override string ToString() => $"{name} ({GetType().FullName})";
 
@@ -18,8 +19,8 @@ namespace UnityEngine
             return copy;
         }
 
-        // Removed with its children at the end of the frame.
-        public static void Destroy(GameObject obj) => Engine.destroying.Add(obj);
+        // Removed at the end of the frame t seconds on, an object with its children.
+        public static void Destroy(Object obj, float t = 0) => Engine.destroying.Add((obj, Engine.time + t));
 
         // There is one scene and it is never unloaded.
         public static void DontDestroyOnLoad(Object target) { }

@@ -18,6 +18,7 @@ public class GameTests
     public GameTests()
     {
         Engine.Clear();
+        Time.deltaTime = 1 / 60f;
         Console.SetOut(console);
         Level.Audio();
     }
@@ -120,8 +121,9 @@ public class GameTests
         health.Heal(75);
         Assert.Equal(200, health.playerHealth);
         health.TakeDamage(200);
-        Assert.Equal(200, health.playerHealth);
-        Assert.Contains("Playing playerDeath_", console.ToString());
+        health.TakeDamage(5);
+        Assert.Equal("0", health.healthText.text);
+        Assert.Single(console.ToString().Split('\n'), line => line.StartsWith("Playing playerDeath_"));
     }
 
     [Fact]
@@ -167,18 +169,19 @@ public class GameTests
     [Fact]
     public void EnemySeesClosesInAndShootsOnCooldown()
     {
+        Time.deltaTime = 1 / 120f; // the cooldown is 3.2 s at any frame rate
         PlayerHealth health = Player().GetComponent<PlayerHealth>();
         EnemyScript enemy = Level.Enemy(new Vector3(0, 0, 20), Quaternion.Euler(0, 180, 0));
         SpriteRenderer sprite = enemy.GetComponentInChildren<SpriteRenderer>();
         Engine.Step();
         Assert.Equal(195, health.playerHealth);
         Assert.Same(enemy.enemyShootTex, sprite.sprite);
-        Engine.Step(199);
-        Assert.InRange(enemy.transform.position.z, 10, 10.999f);
+        Engine.Step(380);
+        Assert.InRange(enemy.transform.position.z, 10, 11);
         Assert.Equal(195, health.playerHealth);
-        Engine.Step(2);
+        Engine.Step(6);
         Assert.Equal(190, health.playerHealth);
-        Engine.Step(140);
+        Engine.Step(260);
         Assert.Same(enemy.enemyIdleTex, sprite.sprite);
     }
 
@@ -226,6 +229,8 @@ public class GameTests
         audio.PlayAudioClip("keyPickup", 1, false);
         Assert.Equal("keyPickup", audio.GetComponent<AudioSource>().clip.name);
         Assert.Equal(1, Played("keyPickup"));
+        Engine.Step(7); // the clip's 0.1 s
+        Assert.Null(audio.GetComponent<AudioSource>());
         Assert.Throws<NullReferenceException>(() => audio.PlayAudioClip("missing", 1, false));
     }
 
