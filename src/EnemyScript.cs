@@ -141,7 +141,7 @@ public class EnemyScript : MonoBehaviour
     {
         yield return new WaitForSeconds(attackCooldown);
         canAttack = true;
-        // The shoot sprite stays for another 3.2/1.5 s after attacks re-enable.
+        // The shoot sprite stays for another cooldown/1.5 after attacks re-enable.
         yield return new WaitForSeconds(attackCooldown / 1.5f);
         enemyTexture.sprite = enemyIdleTex;
     }

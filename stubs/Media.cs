@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: cameras, textures, sprites, animation, UI and sound keep what the game sets;
-// nothing is drawn, and a played clip is written to the console.
+// Stand-in for the Unity engine: cameras, textures, sprites, animation, UI and sound keep what the game sets.
 using StbImageSharp;
 
 namespace UnityEngine
@@ -69,8 +68,7 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        // A plain WAV's data bytes over its bytes a second.
-        public float length => (new FileInfo(file).Length - 44f) / BitConverter.ToInt32(File.ReadAllBytes(file), 28);
+        public float length;
     }
 
     public class AudioSource : Component
@@ -85,8 +83,17 @@ namespace UnityEngine
     {
         // One asset per file under Resources/path beside the program, named by the file's name.
         public static T[] LoadAll<T>(string path) where T : Object, new() =>
-            Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", path)).Order()
-                .Select(file => new T { name = Path.GetFileNameWithoutExtension(file), file = file }).ToArray();
+            Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", path)).Order().Select(file =>
+            {
+                var asset = new T { name = Path.GetFileNameWithoutExtension(file) };
+                // A clip is a plain WAV: its data bytes over its bytes a second.
+                if (asset is AudioClip clip)
+                {
+                    byte[] wav = File.ReadAllBytes(file);
+                    clip.length = (wav.Length - 44f) / BitConverter.ToInt32(wav, 28);
+                }
+                return asset;
+            }).ToArray();
     }
 }
 

@@ -6,7 +6,6 @@ namespace UnityEngine
     public class Object
     {
         public virtual string name { get; set; }
-        internal string file;
 
         public override string ToString() => $"{name} ({GetType().FullName})";
 
