@@ -98,14 +98,14 @@ public class EnemyScript : MonoBehaviour
     {
         // Movement stops while the floored distance is 10, meaning from 10 up to, but not
         // including, 11 units.
-        if (Mathf.FloorToInt((Vector3.Distance(transform.position, player.transform.position))) != Mathf.FloorToInt((distanceFromPlayerToAttack )))
+        if (Mathf.FloorToInt(Vector3.Distance(transform.position, player.transform.position)) != Mathf.FloorToInt(distanceFromPlayerToAttack))
         {
-            if ((Vector3.Distance(transform.position, player.transform.position)) > distanceFromPlayerToAttack)
+            if (Vector3.Distance(transform.position, player.transform.position) > distanceFromPlayerToAttack)
             {
                 //if distance is more, means have to move forward
-                rb.position = (Vector3.MoveTowards(transform.position, player.transform.position, enemySpeed * Time.deltaTime));
+                rb.position = Vector3.MoveTowards(transform.position, player.transform.position, enemySpeed * Time.deltaTime);
             }
-            if ((Vector3.Distance(transform.position, player.transform.position)) < distanceFromPlayerToAttack)
+            if (Vector3.Distance(transform.position, player.transform.position) < distanceFromPlayerToAttack)
             {
 
                 //if distance is less, means have to move backwards
@@ -115,7 +115,7 @@ public class EnemyScript : MonoBehaviour
                 Vector3 positionToMove = transform.position + directionFromAgent * distanceFromPlayerToAttack;
 
                 //AGENT MOVES TO A FIXED DISTANCE FROM TARGET
-                rb.position = (Vector3.MoveTowards(transform.position, positionToMove, enemySpeed * Time.deltaTime));
+                rb.position = Vector3.MoveTowards(transform.position, positionToMove, enemySpeed * Time.deltaTime);
             }
         }
         // The turn rate reuses enemySpeed as radians per second.

@@ -18,7 +18,7 @@ public class PlayerHealth : MonoBehaviour
     public void UpdateHealthUI()
     {
         healthBar.value = playerHealth;
-        healthText.text = (healthBar.value).ToString();
+        healthText.text = healthBar.value.ToString();
     }
 
     public void Heal(int healAmount)
