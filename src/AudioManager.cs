@@ -50,7 +50,7 @@ public class AudioManager : MonoBehaviour
     {
         // Adds a new AudioSource on every call so sounds can overlap; each is removed when its
         // clip ends.
-        audioSource = (AudioSource) gameObject.AddComponent(typeof(AudioSource));
+        audioSource = gameObject.AddComponent<AudioSource>();
         // Find returns null for an unknown name, and the next line then throws.
         AudioClipObject clipObject = audioClipObjects.Find(AudioClipObject => AudioClipObject.name == clipName);
         audioSource.clip = clipObject.clip;

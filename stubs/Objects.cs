@@ -43,9 +43,7 @@ namespace UnityEngine
 
         public bool CompareTag(string tag) => this.tag == tag;
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-
-        public Component AddComponent(Type componentType) => Add((Component)Activator.CreateInstance(componentType));
+        public T AddComponent<T>() where T : Component => (T)Add(Activator.CreateInstance<T>());
 
         Component Add(Component component)
         {
