@@ -41,8 +41,7 @@ public class AudioManager : MonoBehaviour
         audioClips = Resources.LoadAll<AudioClip>("audio/");
         foreach(AudioClip audioClip in audioClips)
         {
-            AudioClipObject audioClipObject = new AudioClipObject(audioClip);
-            audioClipObjects.Add(audioClipObject);
+            audioClipObjects.Add(new AudioClipObject(audioClip));
         }
     }
 
@@ -52,7 +51,7 @@ public class AudioManager : MonoBehaviour
         // clip ends.
         audioSource = gameObject.AddComponent<AudioSource>();
         // Find returns null for an unknown name, and the next line then throws.
-        AudioClipObject clipObject = audioClipObjects.Find(AudioClipObject => AudioClipObject.name == clipName);
+        AudioClipObject clipObject = audioClipObjects.Find(audioClipObject => audioClipObject.name == clipName);
         audioSource.clip = clipObject.clip;
 
 
