@@ -119,8 +119,8 @@ public class EnemyScript : MonoBehaviour
             }
         }
         // The turn rate reuses enemySpeed as radians per second.
-        Vector3 newStartPos = Vector3.RotateTowards(transform.forward, player.transform.position - transform.position, enemySpeed * Time.deltaTime, 0);
-        transform.rotation = Quaternion.LookRotation(newStartPos);
+        Vector3 newForward = Vector3.RotateTowards(transform.forward, player.transform.position - transform.position, enemySpeed * Time.deltaTime, 0);
+        transform.rotation = Quaternion.LookRotation(newForward);
     }
 
     public void DamagePlayer()
