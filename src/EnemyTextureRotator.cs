@@ -11,10 +11,10 @@ public class EnemyTextureRotator : MonoBehaviour
 
     void Update()
     {
-        Vector3 form = player.transform.position - transform.position;
+        Vector3 direction = player.transform.position - transform.position;
         // Flattened so the sprite turns only around the vertical axis and never tilts.
-        form.y = 0;
-        transform.rotation = Quaternion.LookRotation(form);
+        direction.y = 0;
+        transform.rotation = Quaternion.LookRotation(direction);
 
     }
 }
