@@ -9,7 +9,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job: each builds a small scene from the example's prefabs, sets the input and runs frames.
+/// One test for each thing the game does: each builds a small scene from the example's prefabs, sets the input and runs frames.
 /// </summary>
 public class GameTests
 {
